@@ -297,6 +297,10 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
                         streamWriter.Close();
                     }
                 }
+                else
+                {
+                    webRequest.ContentLength = 0;
+                }
 
                 Stream dataStream = ((HttpWebResponse)webRequest.GetResponse()).GetResponseStream();
                 if (dataStream is null)
@@ -369,6 +373,10 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
                         streamWriter.Flush();
                         streamWriter.Close();
                     }
+                }
+                else
+                {
+                    webRequest.ContentLength = 0;
                 }
 
                 Stream dataStream = ((HttpWebResponse)webRequest.GetResponse()).GetResponseStream();
