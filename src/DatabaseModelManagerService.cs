@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -19,7 +20,7 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
 {
     public class DatabaseModelManagerService : IDatabaseModelManagerService
     {
-        private const string ApiAddress = "https://license-api.example/";
+        private static readonly string ApiAddress = ConfigurationManager.AppSettings["ApiAddress"] ?? "https://license-api.example/";
 
         private readonly IDialogService _DialogService = null;
 
