@@ -239,7 +239,7 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
         {
             try
             {                
-                PostWebServiceInfo("AddStatByPhone", string.Format("{0}/{1}", actionId, phone));
+                PostWebServiceInfo("AddStatByPhone", string.Format("{0}/{1}/{2}", actionId, phone, createdAt));
             }
             catch (Exception)
             {

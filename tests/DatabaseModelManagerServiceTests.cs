@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Windows;
 
@@ -115,15 +116,19 @@ namespace DatabaseAccess.Tests
         }
 
         [Fact]
-        public void StatisticIsRecordedAgainstTheUsersLicense()
+        public void StatisticsAreRecordedAgainstTheUsersLicense()
         {
             Register("800", "Ann");
+            var before = DateTime.Now.AddSeconds(-1);
 
             _Service.AddStat(3, "800");
+            _Service.AddStat(4, "800", "2025-03-04 05:06:07");
 
             var licenseId = _Service.GetLicense("800").Id;
-            var statistic = Assert.Single(_Fixture.Server.Statistics, s => s.LicenseId == licenseId);
-            Assert.Equal(3, statistic.ActionId);
+            var statistics = _Fixture.Server.Statistics.Where(s => s.LicenseId == licenseId).ToList();
+            Assert.Equal(new[] { 3, 4 }, statistics.Select(s => s.ActionId));
+            Assert.InRange(statistics[0].CreatedAt, before, DateTime.Now);
+            Assert.Equal(new DateTime(2025, 3, 4, 5, 6, 7), statistics[1].CreatedAt);
             Assert.Empty(_DialogService.Calls);
         }
 

@@ -3,6 +3,7 @@
 // licence server it always refuses: every licence stays unactivated and has no key.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -156,7 +157,8 @@ namespace LicenseApi
                     {
                         return null;
                     }
-                    var statistic = new Statistic { Id = ++_LastId, LicenseId = _Licenses[user.Id].Id, ActionId = int.Parse(path[1]), CreatedAt = DateTime.Now };
+                    var statistic = new Statistic { Id = ++_LastId, LicenseId = _Licenses[user.Id].Id, ActionId = int.Parse(path[1]) };
+                    statistic.CreatedAt = path.Length > 3 ? DateTime.Parse(path[3], CultureInfo.InvariantCulture) : DateTime.Now;
                     Statistics.Add(statistic);
                     return statistic;
                 default:
