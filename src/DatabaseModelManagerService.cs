@@ -39,8 +39,7 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
             try
             {
                 var json = GetWebServiceInfo("GetUserByPhone", phone);
-                var user = JsonConvert.DeserializeObject<User>(json);
-                return user;
+                return JsonConvert.DeserializeObject<User>(json);
             }
             catch
             {
@@ -146,8 +145,7 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
                 {
                     return null;
                 }
-                var license = JsonConvert.DeserializeObject<License>(json);
-                return license is null ? null : license;
+                return JsonConvert.DeserializeObject<License>(json);
             }
             catch
             {
@@ -283,7 +281,7 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
         {
             try
             {
-                HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(
+                WebRequest webRequest = WebRequest.Create(
                     ApiAddress + command + "/" + parameters);
                 webRequest.ContentType = "application/json";
                 webRequest.Method = "POST";
@@ -303,7 +301,7 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
                     webRequest.ContentLength = 0;
                 }
 
-                Stream dataStream = ((HttpWebResponse)webRequest.GetResponse()).GetResponseStream();
+                Stream dataStream = webRequest.GetResponse().GetResponseStream();
                 if (dataStream is null)
                 {
                     return string.Empty;
@@ -324,7 +322,7 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
         {
             try
             {
-                HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(
+                WebRequest webRequest = WebRequest.Create(
                     ApiAddress + command + "/" + parameters);
                 webRequest.ContentType = "application/json";
                 webRequest.Method = "DELETE";
@@ -340,7 +338,7 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
                     }
                 }
 
-                Stream dataStream = ((HttpWebResponse)webRequest.GetResponse()).GetResponseStream();
+                Stream dataStream = webRequest.GetResponse().GetResponseStream();
                 if (dataStream is null)
                 {
                     return string.Empty;
@@ -360,7 +358,7 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
         {
             try
             {
-                HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(
+                WebRequest webRequest = WebRequest.Create(
                     ApiAddress + command + "/" + parameters);
                 webRequest.ContentType = "application/json";
                 webRequest.Method = "PUT";
@@ -380,7 +378,7 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
                     webRequest.ContentLength = 0;
                 }
 
-                Stream dataStream = ((HttpWebResponse)webRequest.GetResponse()).GetResponseStream();
+                Stream dataStream = webRequest.GetResponse().GetResponseStream();
                 if (dataStream is null)
                 {
                     return string.Empty;
