@@ -22,7 +22,7 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
     {
         private static readonly string ApiAddress = ConfigurationManager.AppSettings["ApiAddress"] ?? "https://license-api.example/";
 
-        private readonly IDialogService _DialogService = null;
+        private readonly IDialogService _DialogService;
 
         public DatabaseModelManagerService(IDialogService dialogService)
         {
@@ -55,7 +55,7 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
             }
             catch (Exception)
             {
-                _DialogService.ShowMessageBox(SpecificResources.Database_ConnectionErrorMessage, SpecificResources.Database_ConnectionErrorTitle, MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                _DialogService.ShowMessageBox(SpecificResources.Database_ConnectionErrorMessage, SpecificResources.Database_ConnectionErrorTitle, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -67,7 +67,7 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
             }
             catch (Exception)
             {
-                _DialogService.ShowMessageBox(SpecificResources.Database_ConnectionErrorMessage, SpecificResources.Database_ConnectionErrorTitle, MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                _DialogService.ShowMessageBox(SpecificResources.Database_ConnectionErrorMessage, SpecificResources.Database_ConnectionErrorTitle, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -79,7 +79,7 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
             }
             catch (Exception)
             {
-                _DialogService.ShowMessageBox(SpecificResources.Database_ConnectionErrorMessage, SpecificResources.Database_ConnectionErrorTitle, MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                _DialogService.ShowMessageBox(SpecificResources.Database_ConnectionErrorMessage, SpecificResources.Database_ConnectionErrorTitle, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -92,7 +92,7 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
             }
             catch (Exception)
             {
-                _DialogService.ShowMessageBox(SpecificResources.Database_ConnectionErrorMessage, SpecificResources.Database_ConnectionErrorTitle, MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                _DialogService.ShowMessageBox(SpecificResources.Database_ConnectionErrorMessage, SpecificResources.Database_ConnectionErrorTitle, MessageBoxButton.OK, MessageBoxImage.Error);
                 return false;
             }
         }
@@ -166,7 +166,7 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
             }
             catch (Exception)
             {
-                _DialogService.ShowMessageBox(SpecificResources.Database_ConnectionErrorMessage, SpecificResources.Database_ConnectionErrorTitle, MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                _DialogService.ShowMessageBox(SpecificResources.Database_ConnectionErrorMessage, SpecificResources.Database_ConnectionErrorTitle, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -174,11 +174,11 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
         {
             try
             {
-                DeleteWebServiceInfo("DeleteComputer", id.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                DeleteWebServiceInfo("DeleteComputer", id.ToString(CultureInfo.InvariantCulture));
             }
             catch (Exception)
             {
-                _DialogService.ShowMessageBox(SpecificResources.Database_ConnectionErrorMessage, SpecificResources.Database_ConnectionErrorTitle, MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                _DialogService.ShowMessageBox(SpecificResources.Database_ConnectionErrorMessage, SpecificResources.Database_ConnectionErrorTitle, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -192,11 +192,11 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
                     return false;
                 }
                 var pcs = JsonConvert.DeserializeObject<List<Computer>>(json);
-                return pcs != null && pcs.Any() && pcs.Any(c => c.PhysicalAddress.Equals(macAddress));
+                return pcs != null && pcs.Any(c => c.PhysicalAddress.Equals(macAddress));
             }
             catch (Exception)
             {
-                _DialogService.ShowMessageBox(SpecificResources.Database_ConnectionErrorMessage, SpecificResources.Database_ConnectionErrorTitle, MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                _DialogService.ShowMessageBox(SpecificResources.Database_ConnectionErrorMessage, SpecificResources.Database_ConnectionErrorTitle, MessageBoxButton.OK, MessageBoxImage.Error);
             }
             return false;
         }
@@ -216,7 +216,7 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
             }
             catch (Exception)
             {
-                _DialogService.ShowMessageBox(SpecificResources.Database_ConnectionErrorMessage, SpecificResources.Database_ConnectionErrorTitle, MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                _DialogService.ShowMessageBox(SpecificResources.Database_ConnectionErrorMessage, SpecificResources.Database_ConnectionErrorTitle, MessageBoxButton.OK, MessageBoxImage.Error);
             }
             return null;
         }
@@ -229,7 +229,7 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
             }
             catch (Exception)
             {
-                _DialogService.ShowMessageBox(SpecificResources.Database_ConnectionErrorMessage, SpecificResources.Database_ConnectionErrorTitle, MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                _DialogService.ShowMessageBox(SpecificResources.Database_ConnectionErrorMessage, SpecificResources.Database_ConnectionErrorTitle, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -241,7 +241,7 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
             }
             catch (Exception)
             {
-                _DialogService.ShowMessageBox(SpecificResources.Database_ConnectionErrorMessage, SpecificResources.Database_ConnectionErrorTitle, MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                _DialogService.ShowMessageBox(SpecificResources.Database_ConnectionErrorMessage, SpecificResources.Database_ConnectionErrorTitle, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
