@@ -245,12 +245,12 @@ namespace GalviNor.Integration.Utility.DatabaseAccess
             }
         }
 
-        private static bool IsPasswordValid(string password1, string password2)
+        private static bool IsPasswordValid(string hashedPassword, string password)
         {
-            var hashBytes = Convert.FromBase64String(password1);
+            var hashBytes = Convert.FromBase64String(hashedPassword);
             var salt = new byte[16];
             Array.Copy(hashBytes, 0, salt, 0, 16);
-            var pbkdf2 = new Rfc2898DeriveBytes(password2, salt, 100000);
+            var pbkdf2 = new Rfc2898DeriveBytes(password, salt, 100000);
             var hash = pbkdf2.GetBytes(20);
             for (var i = 0; i < 20; i++)
             {
